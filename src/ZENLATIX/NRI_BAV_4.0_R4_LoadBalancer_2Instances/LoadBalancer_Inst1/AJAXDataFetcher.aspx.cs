@@ -899,7 +899,7 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
         string[] strDataSplit = strRequest.Split(cRecordDelimeter);
 
         // Process the request string to switch records for different market segment id's
-        string strProcessReuqest = MWProcess.ProcessReuqestString(strRequest);
+        string strProcessReuqest = MWProcess.ProcessRequestString(strRequest);
 
         // Find Action Flag, set to some blank vaule in case flag is not sent by client.
         string strActionFlag = TradingBL.CommonMethods.FindValue(strDataSplit, "230");
@@ -1341,7 +1341,7 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
 
         }
                
-        double GetNewDateTime = Convert.ToDouble(HttpContext.Current.Session["ManagerDateTime"]);
+        double GetNewDateTime = Convert.ToDouble(HttpContext.Current.Session["ManagerDynamicDateTime"]);
         DateTime dt = DateTime.Now;
         string strdt = dt.AddSeconds(GetNewDateTime).ToString();
 
