@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Data;
 using System.Messaging;
 using System.Text;
@@ -65,13 +66,10 @@ namespace FT.TradingBL
                 strDefault, strProfileId, iUserCode) == 0)
                 return ((int)Constants.TradingErrorCodes.FAILURE).ToString();
             SqlHelper.ExecuteNonQuery(strOCProfileConString, "DELETE FROM tblProfileScrip WHERE nProfileId = @p0", strProfileId);
-            string[] strRecords = MWProcess.ProcessRequestString(strRequest).Split('|');
-            for (int iIndex = 0; iIndex < strRecords.Length - 1; iIndex++)
-            {
-                string[] strFields = strRecords[iIndex].Split('$');
+            List<string[]> lstScrips = MWProcess.GetScripRecords(MWProcess.ProcessRequestString(strRequest));
+            for (int iIndex = 0; iIndex < lstScrips.Count; iIndex++)
                 SqlHelper.ExecuteNonQuery(strOCProfileConString, "INSERT INTO tblProfileScrip VALUES(@p0, @p1, @p2, @p3)", strProfileId, iIndex + 1,
-                    CommonMethods.FindValue(strFields, "1"), CommonMethods.FindValue(strFields, "7"));
-            }
+                    lstScrips[iIndex][0], lstScrips[iIndex][1]);
             return ((int)Constants.TradingErrorCodes.SUCCESS).ToString();
         }
         /// <summary>

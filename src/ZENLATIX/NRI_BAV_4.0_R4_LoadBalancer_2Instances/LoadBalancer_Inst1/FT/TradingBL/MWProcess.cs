@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Text;
 using FT.GenericBL;
@@ -24,14 +25,23 @@ namespace FT.TradingBL
         public static string ProcessRequestString(string strRequest)
         {
             StringBuilder sbRecords = new StringBuilder();
+            foreach (string[] strScrip in GetScripRecords(strRequest))
+                sbRecords.Append("1=" + CommonMethods.ConvertToMappedSegmentId(strScrip[0]) + "$7=" + strScrip[1] + "|");
+            return sbRecords.ToString();
+        }
+        /// <summary>
+        /// The segment and token of each scrip record "1=&lt;segment&gt;$7=&lt;token&gt;" between the '|'s of the request.
+        /// </summary>
+        public static List<string[]> GetScripRecords(string strRequest)
+        {
+            List<string[]> lstScrips = new List<string[]>();
             foreach (string strRecord in strRequest.Split('|'))
                 if (strRecord.IndexOf('$') != -1)
                 {
                     string[] strFields = strRecord.Split('$');
-                    sbRecords.Append("1=" + CommonMethods.ConvertToMappedSegmentId(CommonMethods.FindValue(strFields, "1"))
-                        + "$7=" + CommonMethods.FindValue(strFields, "7") + "|");
+                    lstScrips.Add(new[] { CommonMethods.FindValue(strFields, "1"), CommonMethods.FindValue(strFields, "7") });
                 }
-            return sbRecords.ToString();
+            return lstScrips;
         }
         /// <summary>
         /// The market watch row of each scrip record.
@@ -51,12 +61,8 @@ namespace FT.TradingBL
         private static DataSet GetScripRows(string strRequest, string strConString, string strQuery)
         {
             DataSet objDataSet = new DataSet();
-            foreach (string strRecord in strRequest.Split('|'))
-                if (strRecord.IndexOf('$') != -1)
-                {
-                    string[] strFields = strRecord.Split('$');
-                    objDataSet.Merge(SqlHelper.ExecuteDataSet(strConString, strQuery, CommonMethods.FindValue(strFields, "1"), CommonMethods.FindValue(strFields, "7")));
-                }
+            foreach (string[] strScrip in GetScripRecords(strRequest))
+                objDataSet.Merge(SqlHelper.ExecuteDataSet(strConString, strQuery, strScrip[0], strScrip[1]));
             return objDataSet;
         }
         /// <summary>
