@@ -110,8 +110,12 @@ public class MarketDataTests
     [Fact]
     public void ChartPointsAreAnsweredAsBytes()
     {
-        HttpResponseMessage response = Site.LoggedIn().PostRaw("64=-27|1=1|7=2885");
-        Assert.Equal("09:15,1285,5000\n09:30,1287.2,3000\n", Encoding.UTF8.GetString(response.Content.ReadAsByteArrayAsync().Result));
+        Site site = Site.LoggedIn();
+        HttpResponseMessage response = site.PostRaw("64=-27|1=1|7=2885");
+        Assert.Equal("time,price,volume\n09:15,1285,5000\n09:30,1287.2,3000\n", Encoding.UTF8.GetString(response.Content.ReadAsByteArrayAsync().Result));
+        response = site.PostRaw("64=-27|1=1|7=2031");
+        Assert.Equal(200, (int)response.StatusCode);
+        Assert.Equal("time,price,volume\n", response.Content.ReadAsStringAsync().Result);
     }
 
     [Fact]

@@ -16,12 +16,13 @@ namespace FT.TradingBL
             strOFConString = strConString;
         }
         /// <summary>
-        /// The chart points of the scrip "1=&lt;segment&gt;|7=&lt;token&gt;" as UTF-8 text, one "time,price,volume" line each.
+        /// The chart points of the scrip "1=&lt;segment&gt;|7=&lt;token&gt;" as UTF-8 text: the heading line "time,price,volume",
+        /// then one "time,price,volume" line a point in time order. A scrip without points gives the heading line alone.
         /// </summary>
         public byte[] GetHTMLChartData(string strParam)
         {
             string[] strArr = strParam.Split('|');
-            StringBuilder sbPoints = new StringBuilder();
+            StringBuilder sbPoints = new StringBuilder("time,price,volume\n");
             foreach (DataRow drPoint in SqlHelper.ExecuteDataSet(strOFConString, "SELECT sTime, nPrice, nVolume FROM tblChart WHERE nMarketSegmentId = @p0 "
                 + "AND nToken = @p1 ORDER BY sTime", CommonMethods.ConvertToMappedSegmentId(CommonMethods.FindValue(strArr, "1")),
                 CommonMethods.FindValue(strArr, "7")).Tables[0].Rows)
