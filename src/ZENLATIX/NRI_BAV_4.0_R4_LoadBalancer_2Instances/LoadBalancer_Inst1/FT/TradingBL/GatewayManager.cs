@@ -66,10 +66,10 @@ namespace FT.TradingBL
                 strDefault, strProfileId, iUserCode) == 0)
                 return ((int)Constants.TradingErrorCodes.FAILURE).ToString();
             SqlHelper.ExecuteNonQuery(strOCProfileConString, "DELETE FROM tblProfileScrip WHERE nProfileId = @p0", strProfileId);
-            List<string[]> lstScrips = MWProcess.GetScripRecords(MWProcess.ProcessRequestString(strRequest));
+            List<string[]> lstScrips = MWProcess.GetScripRecords(strRequest);
             for (int iIndex = 0; iIndex < lstScrips.Count; iIndex++)
                 SqlHelper.ExecuteNonQuery(strOCProfileConString, "INSERT INTO tblProfileScrip VALUES(@p0, @p1, @p2, @p3)", strProfileId, iIndex + 1,
-                    lstScrips[iIndex][0], lstScrips[iIndex][1]);
+                    CommonMethods.ConvertToMappedSegmentId(lstScrips[iIndex][0]), lstScrips[iIndex][1]);
             return ((int)Constants.TradingErrorCodes.SUCCESS).ToString();
         }
         /// <summary>
