@@ -32,6 +32,9 @@ public class AuthenticationTests
         Assert.Matches("^[0-9]{6}$", code);
         Assert.Equal("1", site.Post("64=800|68=" + (code == "123456" ? "654321" : "123456")));
         Assert.Equal("0", site.Post("64=800|68=" + code));
+        Site beforeLogin = new Site();
+        Assert.Equal("1", beforeLogin.Login("DEMO", "wrong"));
+        Assert.Equal("0", beforeLogin.Post("64=800|68=" + beforeLogin.Post("64=899|1118=5")));
     }
 
     [Fact]
@@ -41,6 +44,11 @@ public class AuthenticationTests
         string cipher = site.Post("64=898");
         Assert.Matches("^[0-9]{6}$", cipher);
         Assert.Equal("0", site.Post("64=800|68=" + cipher));
+        Site beforeLogin = new Site();
+        Assert.Equal("1", beforeLogin.Login("DEMO", "wrong"));
+        cipher = beforeLogin.Post("64=898");
+        Assert.Matches("^[0-9]{6}$", cipher);
+        Assert.Equal("0", beforeLogin.Post("64=800|68=" + cipher));
     }
 
     [Fact]

@@ -24,11 +24,15 @@ public class ProfileTests
     }
 
     [Fact]
-    public void SaveSequenceKeepsTheOrder()
+    public void SaveSequenceKeepsTheOrderSent()
     {
         Site site = Site.LoggedIn();
         string before = site.Post("64=502");
-        Assert.Equal("0", site.Post("64=500"));
+        string[] profiles = before.Split('|', StringSplitOptions.RemoveEmptyEntries);
+        string Sequence(IEnumerable<string> list) => string.Concat(list.Select(p => p.Substring(3).Replace("$83=", "#") + "$"));
+        Assert.Equal("0", site.Post("64=500|" + Sequence(Enumerable.Reverse(profiles))));
+        Assert.Equal(string.Concat(Enumerable.Reverse(profiles).Select(p => p + "|")), Site.LoggedIn().Post("64=502"));
+        Assert.Equal("0", site.Post("64=500|" + Sequence(profiles.Take(2))));
         Assert.Equal(before, Site.LoggedIn().Post("64=502"));
     }
 

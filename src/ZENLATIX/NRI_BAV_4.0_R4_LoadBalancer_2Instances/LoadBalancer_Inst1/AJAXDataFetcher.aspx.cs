@@ -1119,7 +1119,8 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
     /// <returns>Success or Failure message code.</returns>
     public string SaveProfileSequence(string strProfileDet)
     {
-        string strOrder = "";
+        // the new sequence sent by the client comes first; the profiles it leaves out keep their order after it.
+        string strOrder = strProfileDet.Split(Convert.ToChar("|"))[1];
         System.Collections.ObjectModel.Collection<string> strList = new System.Collections.ObjectModel.Collection<string>();
         string strResponse = string.Empty;
         DataTable dt = SessionManager.GetLoggedinUser.ProfileList;
@@ -1598,7 +1599,7 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
             string strOtpVal = FindValue(otpDataparam, "68");
             if (strOtpVal.Length > 0)
             {
-                strResponse = Utility.Authenticate(userId, groupId, strOtpVal, false, objUser.SSOEnabled, objUser.SSOAPPId, objUser.SSOInstanceId);
+                strResponse = Utility.Authenticate(userId, groupId, strOtpVal, false, objUser != null && objUser.SSOEnabled, objUser?.SSOAPPId, objUser?.SSOInstanceId);
             }
         }
         catch (Exception ex)
@@ -1665,7 +1666,7 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
                 userId = objUser.UserId;
                 groupId = objUser.GroupId;
             }
-            strResponse = Utility.GenerateValidCipher(userId, groupId, SessionManager.GetLoggedinUser.CipherValidity);
+            strResponse = Utility.GenerateValidCipher(userId, groupId, (objUser ?? new User(userId, groupId)).CipherValidity);
 
         }
         catch (Exception ex)
