@@ -1,8 +1,8 @@
 -- Back end database (SQLite): the tables that the AJAX back end reads and writes, and their seed rows.
 -- Quotes, depth, orders and trades stand in for what the market feed and the order gateway fill in production.
 CREATE TABLE tblUser(nUserCode INTEGER PRIMARY KEY, sUserId TEXT, sGroupId TEXT, sPassword TEXT, sMobileNo TEXT, nBannedScripCheck INTEGER, nCipherValidity INTEGER);
-INSERT INTO tblUser VALUES(1, 'DEMO', 'HO', 'd3ad9315b7be5dd53b31a273b3b3aba5defe700808305aa16a3062b76658a791', '9876543210', 1, 5);
-INSERT INTO tblUser VALUES(2, 'OTHER', 'HO', '61789516c5eaec966cdc50b4576ec2595f6fd5a1937fa457e6138bb097c61074', '9123456780', 0, 5);
+INSERT INTO tblUser VALUES(1, 'DEMO', 'HO', 'UHi0vb0uFm4TxqSvrb5elA==$dp0hVQ3jFGn/5q6rBsRayJjzHjTqvvjGf5/40fvDPHE=', '9876543210', 1, 5);
+INSERT INTO tblUser VALUES(2, 'OTHER', 'HO', 'VLOTnvTlqtOSd8EG+ss9/w==$aNgkUryRP54gqGTjsYL7Vcj6WEE/EOUO4nukWbuvIxk=', '9123456780', 0, 5);
 
 CREATE TABLE tblMarketStatus(nStatusId INTEGER PRIMARY KEY, sStatus TEXT);
 INSERT INTO tblMarketStatus VALUES(1, 'Open'), (2, 'Open'), (3, 'Open'), (4, 'Normal Market Open'), (5, 'Pre-open Closed'), (7, 'Open'),

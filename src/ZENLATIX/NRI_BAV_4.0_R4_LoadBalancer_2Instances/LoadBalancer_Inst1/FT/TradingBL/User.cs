@@ -4,7 +4,6 @@ using System.Configuration;
 using System.Data;
 using System.Messaging;
 using System.Security.Cryptography;
-using System.Text;
 using System.Web;
 using FT.GenericBL;
 
@@ -26,6 +25,7 @@ namespace FT.TradingBL
     /// </summary>
     public class User
     {
+        private const int PASSWORD_ITERATIONS = 100000;
         private readonly string strPasswordHash = string.Empty;
 
         public UserInfo UserInfo { get; } = new UserInfo();
@@ -58,14 +58,18 @@ namespace FT.TradingBL
             }
         }
         /// <summary>
-        /// True when the password's SHA-256 (hex) is the one stored for the user.
+        /// True when the password's PBKDF2 (HMAC-SHA256, PASSWORD_ITERATIONS rounds) under the user's salt is the one
+        /// stored for the user, kept as "<salt>$<hash>" in Base64.
         /// </summary>
         public bool AuthenticateUserPassword(string strPassword)
         {
+            string[] strArrStored = strPasswordHash.Split('$');
+            if (UserCode <= 0)
+                return false;
             byte[] byHash;
-            using (SHA256 objSha = SHA256.Create())
-                byHash = objSha.ComputeHash(Encoding.UTF8.GetBytes(strPassword ?? string.Empty));
-            return UserCode > 0 && BitConverter.ToString(byHash).Replace("-", "").ToLower() == strPasswordHash;
+            using (Rfc2898DeriveBytes objPbkdf2 = new Rfc2898DeriveBytes(strPassword ?? string.Empty, Convert.FromBase64String(strArrStored[0]), PASSWORD_ITERATIONS, HashAlgorithmName.SHA256))
+                byHash = objPbkdf2.GetBytes(32);
+            return Convert.ToBase64String(byHash) == strArrStored[1];
         }
         /// <summary>
         /// The user's profiles (ProfileName, ProfileId, TemplateId, DefaultFlag) in their saved sequence.

@@ -22,7 +22,7 @@ namespace FT.UserBL
         /// </summary>
         public static GenericResponse CheckNewUserRegsIdAvailability(string strUserId)
         {
-            return CheckAvailability("upper(sUserId) = @p0", strUserId);
+            return CheckAvailability("upper(sUserId) = upper(@p0)", strUserId);
         }
         private static GenericResponse CheckAvailability(string strCondition, string strValue)
         {
