@@ -63,9 +63,9 @@ namespace FT.TradingBL
         /// </summary>
         public bool AuthenticateUserPassword(string strPassword)
         {
-            string[] strArrStored = strPasswordHash.Split('$');
             if (UserCode <= 0)
                 return false;
+            string[] strArrStored = strPasswordHash.Split('$');
             byte[] byHash;
             using (Rfc2898DeriveBytes objPbkdf2 = new Rfc2898DeriveBytes(strPassword ?? string.Empty, Convert.FromBase64String(strArrStored[0]), PASSWORD_ITERATIONS, HashAlgorithmName.SHA256))
                 byHash = objPbkdf2.GetBytes(32);
