@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Backend.Tests;
 
-/// <summary>Group E: second-level authentication, console unlock and registration checks.</summary>
+/// <summary>Second-level authentication, console unlock and registration checks.</summary>
 public class AuthenticationTests
 {
     /// <summary>AES-CBC with the SHA-256 of the site's EncryptionKey setting, IV first, Base64.</summary>

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Backend.Tests;
 
-/// <summary>Group B: market data jobs.</summary>
+/// <summary>Market data: depth, market watch, indices, scrip look-ups, bhav copy, margin plus, charts.</summary>
 public class MarketDataTests
 {
     private const string IPad = "Mozilla/5.0 (iPad; CPU OS 17_0 like Mac OS X)";

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Backend.Tests;
 
-/// <summary>Group D: orders, SOR, depository search, alerts and notices.</summary>
+/// <summary>Orders, SOR, depository search, alerts and notices.</summary>
 public class OrderTests
 {
     private static string SentMessage(Site site, string param)

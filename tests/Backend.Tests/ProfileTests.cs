@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Backend.Tests;
 
-/// <summary>Group C: profiles and rendered views.</summary>
+/// <summary>Profiles and rendered views.</summary>
 public class ProfileTests
 {
     [Fact]

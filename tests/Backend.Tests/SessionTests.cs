@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Backend.Tests;
 
-/// <summary>Group A: log-in, session check and the plain jobs.</summary>
+/// <summary>Log-in, session check, logout, client error log, server time and market status.</summary>
 public class SessionTests
 {
     [Fact]
