@@ -17,7 +17,8 @@ namespace FT.TradingBL
         /// <summary>
         /// The browser's market segment id -> the feed's.
         /// </summary>
-        private static readonly Hashtable htSegmentMap = new Hashtable { { 1, 1 }, { 2, 2 }, { 4, 3 } };
+        private static readonly Hashtable htSegmentMap = new Hashtable { { 1, (int)FT.Constant.Constants.MarketSegmentIDs.EATI },
+            { 2, (int)FT.Constant.Constants.MarketSegmentIDs.DATI }, { 4, (int)FT.Constant.Constants.MarketSegmentIDs.BSECM } };
         private static readonly string[] strAlertParams = { "", "LTP", "OPEN", "HIGH", "LOW", "CLOSE", "VOLUME" };
         private static readonly string[] strOperators = { "", ">", "<", ">=", "<=", "=" };
 
