@@ -451,7 +451,7 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
                         case 901: {
                                 if (SessionManager.ValidateAJAXSession(true, objUser) == false)
                                     break;
-                                strResponse = SubmitRejectedNoiceDetails(strRequest, objUser);
+                                strResponse = SubmitRejectedNoticeDetails(strRequest, objUser);
                                 boolValid = true;
                                 break;
                             }
@@ -743,16 +743,16 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
     /// <returns></returns>
     private string GetSegmentToken(string strParam)
     {
-        string strReturValue = "";
+        string strReturnValue = "";
 
         char[] cArrSplit = { '|' };
         string[] strArrResponse = strParam.Split(cArrSplit);
-        string[] expdateArr = strArrResponse[1].Split("@@".ToCharArray());
+        string[] strArrSymbolExpiry = strArrResponse[1].Split("@@".ToCharArray());
 
         User objUser = SessionManager.GetLoggedinUser;
-        strReturValue = ExchangeManager.GetToken(objUser.UserInfo.OMConString, expdateArr[0].ToString(), expdateArr[2].ToString());
+        strReturnValue = ExchangeManager.GetToken(objUser.UserInfo.OMConString, strArrSymbolExpiry[0].ToString(), strArrSymbolExpiry[2].ToString());
 
-        return strReturValue;
+        return strReturnValue;
     }
     /// <summary>
     /// This method is used to return more indice tab
@@ -899,7 +899,7 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
         string[] strDataSplit = strRequest.Split(cRecordDelimeter);
 
         // Process the request string to switch records for different market segment id's
-        string strProcessReuqest = MWProcess.ProcessRequestString(strRequest);
+        string strProcessRequest = MWProcess.ProcessRequestString(strRequest);
 
         // Find Action Flag, set to some blank vaule in case flag is not sent by client.
         string strActionFlag = TradingBL.CommonMethods.FindValue(strDataSplit, "230");
@@ -907,7 +907,7 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
 
         if (strActionFlag == Convert.ToString((int)FT.Constant.ActionFlag.TIMER_REFRESH))
         {
-            DataSet objMWData = MWProcess.GetMWDataSet(strProcessReuqest, SessionManager.GetLoggedinUser.UserInfo.OFConString);
+            DataSet objMWData = MWProcess.GetMWDataSet(strProcessRequest, SessionManager.GetLoggedinUser.UserInfo.OFConString);
             if (objMWData != null)
                 strResponse = GatewayManager.ProcessMktWatchResponse(objMWData, strModule);
 
@@ -929,10 +929,10 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
         string strResponse = string.Empty;
 
         // Process request string for reference rate
-        string strProcessReuqest = MWProcess.ProcessRequestString(strRequest);
+        string strProcessRequest = MWProcess.ProcessRequestString(strRequest);
 
         // Get data from database according to request string
-        DataSet objRefRateData = MWProcess.GetReferenceRateDataSet(strProcessReuqest, SessionManager.GetLoggedinUser.UserInfo.OMConString);
+        DataSet objRefRateData = MWProcess.GetReferenceRateDataSet(strProcessRequest, SessionManager.GetLoggedinUser.UserInfo.OMConString);
         if (objRefRateData != null)
             strResponse = GatewayManager.ProcessReferenceRateResponse(objRefRateData);
 
@@ -1336,15 +1336,15 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
             DateTime dtServerDateTime = Convert.ToDateTime(strServerDateTime);
             DateTime dt1 = DateTime.Now;
             string ss = dt1.ToString();
-            TimeSpan dtSpamdiff = (Convert.ToDateTime(strServerDateTime) - DateTime.Now);
-            HttpContext.Current.Session["ManagerDynamicDateTime"] = (dtSpamdiff.TotalSeconds);
-            //where dtSpamdiff contains diff time
+            TimeSpan tsSpanDiff = (Convert.ToDateTime(strServerDateTime) - DateTime.Now);
+            HttpContext.Current.Session["ManagerDynamicDateTime"] = (tsSpanDiff.TotalSeconds);
+            //where tsSpanDiff contains diff time
 
         }
                
-        double GetNewDateTime = Convert.ToDouble(HttpContext.Current.Session["ManagerDynamicDateTime"]);
+        double dblOffsetSeconds = Convert.ToDouble(HttpContext.Current.Session["ManagerDynamicDateTime"]);
         DateTime dt = DateTime.Now;
-        string strdt = dt.AddSeconds(GetNewDateTime).ToString();
+        string strdt = dt.AddSeconds(dblOffsetSeconds).ToString();
 
         string[] timeSplit = strdt.Split(" ".ToCharArray());
         string resulttime = timeSplit[1].Replace(":", "");
@@ -1611,9 +1611,9 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
     /// <summary>
     /// this method is used to re-generate cipher
     /// </summary>
-    /// <param name="strScreenId">Request string</param>
+    /// <param name="strRequest">Request string</param>
     /// <returns>Returns resposne (cipher value)</returns>
-    public string GenerateCipher(string strScreenId)
+    public string GenerateCipher(string strRequest)
     {
         string strResponse = string.Empty;
         try
@@ -1631,9 +1631,9 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
                 userId = objUser.UserId;
                 groupId = objUser.GroupId;
             }
-            string[] strArrpeak = strScreenId.Split("|".ToCharArray());
-            string screenId = FindValue(strArrpeak, "1118");
-            if (strScreenId.Length > 0)
+            string[] strArr = strRequest.Split("|".ToCharArray());
+            string screenId = FindValue(strArr, "1118");
+            if (strRequest.Length > 0)
             {
                 strResponse = Utility.ReGenerateCipherCode(userId, groupId, screenId);
             }
@@ -1835,25 +1835,25 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
         }
         return strTextContent;
     }
-    private string SubmitRejectedNoiceDetails(string strParam, User objUser)
+    private string SubmitRejectedNoticeDetails(string strParam, User objUser)
     {
         string strRetResult = string.Empty;
         try
         {
             char[] cArrSplitChar = { '|' };
             string[] strArrResponse = strParam.Split(cArrSplitChar);
-            string strNoiceId = FindValue(strArrResponse, "7").ToUpper();
+            string strNoticeId = FindValue(strArrResponse, "7").ToUpper();
             string strClientIP = FindValue(strArrResponse, "395").ToUpper();
 
             AddedumNotice objAddedum = new AddedumNotice();
             objAddedum.UserId = objUser.UserId;
             objAddedum.GroupID = objUser.GroupId;
-            objAddedum.NoticeID = Convert.ToInt32(strNoiceId);
+            objAddedum.NoticeID = Convert.ToInt32(strNoticeId);
             objAddedum.AcceptOrRejectStatus = 0;
             objAddedum.ClientIPAddress = strClientIP;
             objAddedum.FromProduct = FT.Constant.Constants.AddendumNoticeProducts.COMBINED_DEPTH;
-            GenericBL.GenericResponse objReponse = objAddedum.SaveNoticeStatusDetails();
-            if(objReponse.ResponseStatus)
+            GenericBL.GenericResponse objResponse = objAddedum.SaveNoticeStatusDetails();
+            if(objResponse.ResponseStatus)
                 strRetResult = "0";
             else
                 strRetResult = "1";
@@ -1938,7 +1938,7 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
         strResponse = strScripDetails + "$" + strScripDescription;
         return strResponse;
     }
-    public string ProcessSORIDGenerationRequest(string strResponse)
+    public string ProcessSORIDGenerationRequest(string strRequest)
     {
         string strSORFlag = string.Empty;
         User objUser = SessionManager.GetLoggedinUser;
