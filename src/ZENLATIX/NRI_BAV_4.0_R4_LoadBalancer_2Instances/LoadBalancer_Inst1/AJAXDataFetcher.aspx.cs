@@ -93,9 +93,9 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
             if (Request.Form["param"] != null )
             {
                 if ( Request.Form["Module"] != null)
-                    strModule = Request.Form["Module"].ToString();
+                    strModule = Request.Form["Module"];
                 // Parameter sent has a RAW string.
-                string strRequest = Request.Form["param"].ToString();
+                string strRequest = Request.Form["param"];
                 if (strRequest.Length > 0)
                 {
                     // Find out message code.
@@ -543,10 +543,6 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
         string strResp = string.Empty;
         try
         {
-            objResponse = null;
-            strUserMobNo = string.Empty;
-            strResp = string.Empty;
-            strArr = null;
             strArr = strParam.Split(Convert.ToChar("|"));
             if (strArr != null && strArr.Length > 0)
                 strUserMobNo = TradingBL.CommonMethods.FindValue(strArr, "166");
@@ -576,9 +572,6 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
         string strResp = string.Empty;
         try
         {
-            objResponse = null;
-            strUserId = string.Empty;
-            strArr = null;
             strArr = strParam.Split(Convert.ToChar("|"));
             if (strArr != null && strArr.Length > 0)
                 strUserId = TradingBL.CommonMethods.FindValue(strArr, "168");
@@ -599,13 +592,10 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
     /// <param name="strParam"></param>
     private void LoadCombinedDepth(string strParam)
     {
-        string strMSXSPOS = string.Empty;
         string[] strArr = null;
         string strRedirectURL = string.Empty;
         string strSegDetails = string.Empty;
         string strScripDescription = string.Empty;
-        string strCDWindowName = string.Empty;
-        string strCDWindowstyle = string.Empty;
 
         if (strParam.Length > 0)
         {
@@ -617,8 +607,6 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
                 strScripDescription = TradingBL.CommonMethods.FindValue(strArr, "ScripDes");
                 strSegDetails = strSegDetails.Replace('#', '=');
                 strSegDetails = strSegDetails.Replace('$', '|');
-                strCDWindowName = TradingBL.CommonMethods.FindValue(strArr, "CDWndName");
-                strCDWindowstyle = TradingBL.CommonMethods.FindValue(strArr, "CDwindowstyle");
                
             }
         }
@@ -750,7 +738,7 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
         string[] strArrSymbolExpiry = strArrResponse[1].Split("@@".ToCharArray());
 
         User objUser = SessionManager.GetLoggedinUser;
-        strReturnValue = ExchangeManager.GetToken(objUser.UserInfo.OMConString, strArrSymbolExpiry[0].ToString(), strArrSymbolExpiry[2].ToString());
+        strReturnValue = ExchangeManager.GetToken(objUser.UserInfo.OMConString, strArrSymbolExpiry[0], strArrSymbolExpiry[2]);
 
         return strReturnValue;
     }
@@ -784,7 +772,7 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
 
         string strInsertData = strData.Replace("#", "&").ToString();
         User objUser = SessionManager.GetLoggedinUser;
-        string strResponse = ExchangeManager.InsertIndicesData(objUser.UserCode, objUser.UserInfo.OCTransactionDBConString, strInsertData.ToString());
+        string strResponse = ExchangeManager.InsertIndicesData(objUser.UserCode, objUser.UserInfo.OCTransactionDBConString, strInsertData);
         return strResponse;
     }
     /// <summary>
@@ -1306,8 +1294,7 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
 
         string sProfileDBString = SessionManager.GetLoggedinUser.UserInfo.OCProfileDBConString;
         string strUserCode = SessionManager.GetLoggedinUser.UserCode.ToString();
-        DataSet DSTime = new DataSet();
-        DSTime = CommonMethods.GetOCDateTime(sProfileDBString, strUserCode);
+        DataSet DSTime = CommonMethods.GetOCDateTime(sProfileDBString, strUserCode);
         if (DSTime.Tables[0].Rows.Count > 0)
         { strServerDateTime = DSTime.Tables[0].Rows[0]["FinalDateTime"].ToString(); }
 
@@ -1329,14 +1316,11 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
         {
             string sProfileDBString = SessionManager.GetLoggedinUser.UserInfo.OCProfileDBConString;
             string strUserCode = SessionManager.GetLoggedinUser.UserCode.ToString();
-            DataSet DSTime = new DataSet();
-            DSTime = CommonMethods.GetLBSOCDateTime(sProfileDBString, strUserCode);
+            DataSet DSTime = CommonMethods.GetLBSOCDateTime(sProfileDBString, strUserCode);
             if (DSTime.Tables[0].Rows.Count > 0)
             { strServerDateTime = DSTime.Tables[0].Rows[0]["FinalDateTime"].ToString(); }
             DateTime dtServerDateTime = Convert.ToDateTime(strServerDateTime);
-            DateTime dt1 = DateTime.Now;
-            string ss = dt1.ToString();
-            TimeSpan tsSpanDiff = (Convert.ToDateTime(strServerDateTime) - DateTime.Now);
+            TimeSpan tsSpanDiff = (dtServerDateTime - DateTime.Now);
             HttpContext.Current.Session["ManagerDynamicDateTime"] = (tsSpanDiff.TotalSeconds);
             //where tsSpanDiff contains diff time
 
@@ -1784,8 +1768,6 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
         string strSearchText = FindValue(strArrResponse, "667").ToUpper();
         string strMarketType = FindValue(strArrResponse, "668").ToUpper();
         string strTextContent = string.Empty;
-        StringBuilder strScrips = new StringBuilder();
-        string strResponse = string.Empty;
         DataTable objDs = null;
         if (strMarketType == "1")
         {
@@ -1888,14 +1870,12 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
             if (view.Count > 0)
             {
                 IEnumerator ie = view.GetEnumerator();
-                int iCount = 0;
                 while (ie.MoveNext())
                 {
                     // Details of every row should be appended here..
                     DataRowView singleRow = (DataRowView)ie.Current;
 
                     strDPData.Append(singleRow.Row["sDPId"].ToString() + "-" + singleRow.Row["sDPName"].ToString() + "|");
-                    iCount++;
                 }
             }
         }
@@ -2000,8 +1980,7 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
         {
             snum = "0";
         }
-        strPredefId = strSplit[6].ToString();
-        alertindId = 0;
+        strPredefId = strSplit[6];
         if (strPredefId=="2")
         {
             DataTable predefIds = null;
