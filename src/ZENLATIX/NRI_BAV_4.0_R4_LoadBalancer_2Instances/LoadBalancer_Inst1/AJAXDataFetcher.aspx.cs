@@ -1275,10 +1275,10 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
         if (strRequest.Trim() != string.Empty)
         {
             // RAW string data is split as per delimiter.
-            string[] cScrips = strRequest.Split(Convert.ToChar('|'));
-            string strClass = TradingBL.CommonMethods.FindValue(cScrips, "sClass");
-            string strFunction = TradingBL.CommonMethods.FindValue(cScrips, "sFunction");
-            string strError = TradingBL.CommonMethods.FindValue(cScrips, "sError");
+            string[] strArr = strRequest.Split(Convert.ToChar('|'));
+            string strClass = TradingBL.CommonMethods.FindValue(strArr, "sClass");
+            string strFunction = TradingBL.CommonMethods.FindValue(strArr, "sFunction");
+            string strError = TradingBL.CommonMethods.FindValue(strArr, "sError");
             GenericBL.ErrorLog.WriteLog(strClass, strFunction, strError);
         }
         return string.Empty;
@@ -1754,12 +1754,12 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
     public string FillOCToken(string strParam)
     {
         User objUser = SessionManager.GetLoggedinUser;
-        String strOCToken = "";
-        String strTempOCToken = objUser.OCToken;
-        strOCToken = strParam.Replace("OCTOKEN", strTempOCToken);
-        if (strOCToken.IndexOf("AMP;") != -1)
-            strOCToken = strOCToken.Replace("AMP;", "&");
-        return strOCToken;
+        String strMessage = "";
+        String strOCToken = objUser.OCToken;
+        strMessage = strParam.Replace("OCTOKEN", strOCToken);
+        if (strMessage.IndexOf("AMP;") != -1)
+            strMessage = strMessage.Replace("AMP;", "&");
+        return strMessage;
     }
     private string SearchScrips(string strParam)
     {
@@ -1953,8 +1953,8 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
         char[] charRecDel = { '|' };
         char[] charCondDel = { '$' };
         string strScripAlertParam = string.Empty;
-        string strAlertIndRes = string.Empty;
-        string strPrice = string.Empty;
+        string strOperatorId = string.Empty;
+        string strValueParamId = string.Empty;
         int parameterId = 0;
         int operatorId = 0;
         int alertindId = 0;
@@ -1968,8 +1968,8 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
         parameterId = FT.TradingBL.CommonMethods.GetAlertParamValue(strSplit[0]);
         strScripAlertParam = parameterId.ToString();
         operatorId = FT.TradingBL.CommonMethods.GetOperatorValue(strSplit[1]);
-        strAlertIndRes = operatorId.ToString();
-        strPrice = FT.TradingBL.CommonMethods.GetAlertParamValue(strSplit[2]).ToString();
+        strOperatorId = operatorId.ToString();
+        strValueParamId = FT.TradingBL.CommonMethods.GetAlertParamValue(strSplit[2]).ToString();
         snum = strSplit[3];
         if (snum.Length > 0)
         {
@@ -1986,13 +1986,13 @@ public class AJAXDataFetcher : BasePage, IRequiresSessionState
             DataTable predefIds = null;
             SetAlerts setAlert = new SetAlerts();
             //get predefined id
-            predefIds = setAlert.GetPreDefinedIds(FT.SessionManager.GetLoggedinUser.UserInfo.OMConString, Convert.ToInt32 (strScripAlertParam) ,Convert.ToInt32(strPrice),Convert.ToInt32(strAlertIndRes));
+            predefIds = setAlert.GetPreDefinedIds(FT.SessionManager.GetLoggedinUser.UserInfo.OMConString, Convert.ToInt32 (strScripAlertParam) ,Convert.ToInt32(strValueParamId),Convert.ToInt32(strOperatorId));
             strPredefId = predefIds.Rows[0]["nPredefinedId"].ToString();
            alertindId = FT.TradingBL.CommonMethods.IsDuplicateNesperRecord(FT.SessionManager.GetLoggedinUser.UserInfo.OMConString, strPredefId, snum, strSplit[4], strSplit[5], SessionManager.GetLoggedinUser.UserId);
         }
         else
         {
-            alertindId = FT.TradingBL.CommonMethods.IsDuplicateRecord(FT.SessionManager.GetLoggedinUser.UserInfo.OMConString, strScripAlertParam, strAlertIndRes, strPrice, snum, strSplit[4], strSplit[5], SessionManager.GetLoggedinUser.UserId);
+            alertindId = FT.TradingBL.CommonMethods.IsDuplicateRecord(FT.SessionManager.GetLoggedinUser.UserInfo.OMConString, strScripAlertParam, strOperatorId, strValueParamId, snum, strSplit[4], strSplit[5], SessionManager.GetLoggedinUser.UserId);
         }
         return alertindId.ToString();
     }
